@@ -137,6 +137,8 @@ namespace SydaTia.Game
 			TSingleton<EventSystem>.S.Register(CreditEventID.OnCreditPtUpdate, OnEventHandle);
 			TSingleton<EventSystem>.S.Register(EventID.OnTimeRefresh,OnEventHandle);
 			TSingleton<EventSystem>.S.Register(EventID.OnFruitChange, OnEventHandle);
+			TSingleton<EventSystem>.S.Register(EventID.OnDoubleGetEffectBegin, OnEventHandle);
+			TSingleton<EventSystem>.S.Register(EventID.OnDoubleGetEffectEnd, OnEventHandle);
 			// The argument 1 matters because MyEventTrigger ignores guide events that carry no
 			// arguments.
 			TSingleton<EventSystem>.S.Send(EventID.GuideEventTrigger,1);
@@ -216,8 +218,8 @@ namespace SydaTia.Game
 
 
 		/// <summary>
-		/// OnDoubleGetEffectBegin/End, OnTimeRefresh and OnFruitChange are not handled here,
-		/// although OnTimeRefresh and OnFruitChange are registered.
+		/// OnFruitChange is registered but not handled here; OnTimeRefresh refreshes the
+		/// double-yield time on the harvest button.
 		/// </summary>
 		void OnEventHandle(int key, params object[] param)
 		{
@@ -240,7 +242,7 @@ namespace SydaTia.Game
 				CheckShowGuide();
 				UpdateToolsUI();
 			}
-			else if (key == (int)EventID.OnDoubleGetEffectEnd)
+			else if (key == (int)EventID.OnDoubleGetEffectEnd || key == (int)EventID.OnTimeRefresh)
 			{
 				UpdateDoubleGetFruit();
 

@@ -58,7 +58,7 @@ namespace SydaTia.Game
 				}
 
 				TDOrderForm order = TDOrderFormTable.GetData(m_TaskID);
-				TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum(order.orderReward);
+				TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum(order.orderReward, true);
 				TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddExperience(order.orderExperience);
 				
 				TSingleton<CreditServerMgr>.S.MissionSubmit("daily_Task", 0, 0, 1);
