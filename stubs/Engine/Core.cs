@@ -43,8 +43,6 @@ namespace UnityEngine
 			if (t > 0f) PlayerLoop.Post(() => Destroy(obj), t);
 			else PlayerLoop.s_ToDestroy.Add(obj);
 		}
-		public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
-		public static void DontDestroyOnLoad(Object obj) { }
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (GameObject root in PlayerLoop.s_Roots.ToArray())
@@ -225,7 +223,7 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -237,7 +235,6 @@ namespace UnityEngine
 		public Transform root => m_Parent == null ? this : m_Parent.root;
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
-		public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 		public Vector3 position
@@ -255,7 +252,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get => Quaternion.Euler(m_LocalEuler); set => localEulerAngles = value.eulerAngles; }
 		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
 		public Vector3 InverseTransformPoint(Vector3 p) => p - position;
-		public Vector3 TransformPoint(Vector3 p) => p + position;
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{
@@ -290,7 +286,6 @@ namespace UnityEngine
 			s.Insert(Math.Clamp(index, 0, s.Count), this);
 		}
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		// A child by relative path ("a/b"), inactive ones included.
 		public Transform Find(string path)
@@ -307,13 +302,11 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		[SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition
 		{
 			get => localPosition;
 			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
 		}
-		public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 	}
 
 	public class Behaviour : Component
@@ -339,7 +332,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine c) { if (c != null) c.m_Done = true; }
 		public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, routine);
-		public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, null);
 	}
 
 	public class ScriptableObject : Object
@@ -375,15 +367,12 @@ namespace UnityEngine
 		internal static void ResetMain() => s_Main = null;
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 		public Vector3 ViewportToWorldPoint(Vector3 v) => new Vector3((v.x - 0.5f) * Screen.width, (v.y - 0.5f) * Screen.height, v.z);
-		public Vector3 WorldToViewportPoint(Vector3 w) => new Vector3(w.x / Screen.width + 0.5f, w.y / Screen.height + 0.5f, w.z);
 		public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x + Screen.width / 2f, w.y + Screen.height / 2f, w.z);
 		public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, p.z);
 	}
 
 	public class Canvas : Behaviour
 	{
-		public int sortingOrder;
-		public bool overrideSorting;
 	}
 
 	// Copies serialized field values (public or [SerializeField]) between components of a cloned hierarchy.

@@ -256,7 +256,7 @@ namespace UnityEngine
 			StartPending(all);
 			Tick(all, h => h.FixedUpdate);
 			Tick(all, h => h.Update);
-			DG.Tweening.DOTween.Tick(Time.deltaTime, Time.unscaledDeltaTime);
+			DG.Tweening.DOTween.Tick(Time.deltaTime);
 			foreach (Coroutine c in s_Coroutines.ToArray())
 			{
 				if (c.m_Done) continue;

@@ -7,32 +7,26 @@ using System.Text;
 
 namespace UnityEngine
 {
+	// Game time is the loop's time: the host's steps, no scaling.
 	public static class Time
 	{
-		static double s_Time, s_Unscaled;
+		static double s_Time;
 		public static float time => (float)s_Time;
-		public static float unscaledTime => (float)s_Unscaled;
-		public static float realtimeSinceStartup => (float)s_Unscaled;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float fixedDeltaTime => deltaTime;
-		public static float timeScale { get; set; } = 1f;
+		public static float unscaledDeltaTime => deltaTime;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
-			s_Unscaled += dt;
-			s_Time += deltaTime;
+			deltaTime = dt;
+			s_Time += dt;
 		}
 		internal static void Reset()
 		{
-			s_Time = s_Unscaled = 0;
-			deltaTime = unscaledDeltaTime = 0;
+			s_Time = 0;
+			deltaTime = 0;
 			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 
@@ -48,7 +42,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) => PlayerLoop.s_KeysDown.Contains(key);
-		public static bool GetKey(KeyCode key) => PlayerLoop.s_KeysDown.Contains(key);
 		public static Vector3 mousePosition { get; internal set; } = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 
@@ -80,7 +73,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Console.WriteLine(message);
 		public static void Log(object message, Object context) => Console.WriteLine(message + " " + context?.name);
-		public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 		public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
@@ -133,13 +125,8 @@ namespace UnityEngine
 		static T Get<T>(string key, T def) => Values.TryGetValue(key, out object v) && v is T t ? t : def;
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static void SetFloat(string key, float value) => Set(key, value);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-		public static void SetString(string key, string value) => Set(key, value);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 	}
 }

@@ -51,7 +51,6 @@ namespace UnityEngine
 {
 	public sealed class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
 		public bool interactable = true, blocksRaycasts = true;
 	}
 }
@@ -75,9 +74,7 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		[SerializeField] Sprite m_Sprite;
-		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 	}
 
 	public class Selectable : MonoBehaviour
@@ -162,11 +159,9 @@ namespace UnityEngine.UI
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged { get; } = new SliderEvent();
 		[SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
-		[SerializeField] bool m_WholeNumbers;
 
 		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
 		// Typed double: the game assigns a double experience value to it directly.
 		public double value { get => m_Value; set => Set((float)value); }
 		public float normalizedValue
@@ -177,7 +172,6 @@ namespace UnityEngine.UI
 		void Set(float v)
 		{
 			v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) v = (float)Math.Round(v);
 			if (v == m_Value) return;
 			m_Value = v;
 			onValueChanged.Invoke(v);
@@ -187,7 +181,5 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
-		[SerializeField] float m_VerticalNormalizedPosition = 1f;
-		public float verticalNormalizedPosition { get => m_VerticalNormalizedPosition; set => m_VerticalNormalizedPosition = Mathf.Clamp01(value); }
 	}
 }
