@@ -75,13 +75,21 @@ enum ExampleUI
 	CreditCenterPanel = 5000,
 }
 
-/// <summary>The caller's panel: it hosts the credit groups and starts them when it opens.</summary>
+/// <summary>The caller's panel: it makes the credit groups from their prefabs and starts them when it opens.</summary>
 class CreditCenterPanel : AbstractPanel
 {
-	public CreditDrawGroup m_DrawGroup;
-	[SerializeField] CreditDailyTaskGroup m_DailyGroup;
-	[SerializeField] CreditAchievementGroup m_AchieveGroup;
-	[SerializeField] CreditMyPrizeGroup m_PrizeGroup;
+	[NonSerialized] public CreditDrawGroup m_DrawGroup;
+	CreditDailyTaskGroup m_DailyGroup;
+	CreditAchievementGroup m_AchieveGroup;
+	CreditMyPrizeGroup m_PrizeGroup;
+
+	protected override void OnUIInit()
+	{
+		m_DrawGroup = Group<CreditDrawGroup>("m_DrawGroup");
+		m_DailyGroup = Group<CreditDailyTaskGroup>("m_DailyGroup");
+		m_AchieveGroup = Group<CreditAchievementGroup>("m_AchieveGroup");
+		m_PrizeGroup = Group<CreditMyPrizeGroup>("m_PrizeGroup");
+	}
 
 	protected override void OnPanelOpen(params object[] args)
 	{
@@ -89,5 +97,12 @@ class CreditCenterPanel : AbstractPanel
 		m_DailyGroup.InitItems(this);
 		m_AchieveGroup.InitItems(this);
 		m_PrizeGroup.Init();
+	}
+
+	T Group<T>(string name) where T : Component
+	{
+		GameObject go = Instantiate(Resources.Load<GameObject>(typeof(T).Name), transform);
+		go.name = name;
+		return go.GetComponent<T>();
 	}
 }

@@ -433,6 +433,7 @@ namespace UnityEngine
 					case Toggle tg: sb.Append(tg.isOn ? " [on]" : " [off]"); break;
 					case Slider s: sb.Append($" [{s.value:0.##} of {s.minValue:0.##}..{s.maxValue:0.##}]"); break;
 					case Image i when i.sprite != null: sb.Append(" <").Append(i.sprite.name).Append('>'); break;
+					case Spine.Unity.SkeletonGraphic g when g.AnimationState.current != null: sb.Append(" ~").Append(g.AnimationState.current.animationName); break;
 					case Transform: break;
 					default: if (c.GetType().Assembly != typeof(PlayerLoop).Assembly) sb.Append(" :").Append(c.GetType().Name); break;
 				}

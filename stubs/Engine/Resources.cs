@@ -184,10 +184,21 @@ namespace UnityEngine
 			}
 		}
 
+		// As a prefab's reference: the object of that name anywhere under the owner, the nearest first.
+		static GameObject Under(Transform owner, string name)
+		{
+			for (List<Transform> level = owner.m_Children; level.Count > 0; level = level.SelectMany(t => t.m_Children).ToList())
+			{
+				Transform hit = level.FirstOrDefault(t => t.name == name);
+				if (hit != null) return hit.gameObject;
+			}
+			return null;
+		}
+
 		static object Make(GameObject owner, string name, Type et, Dictionary<string, int> counts, int depth)
 		{
 			if (et == typeof(Sprite)) return new Sprite(name);
-			GameObject go = owner.transform.Find(name)?.gameObject;
+			GameObject go = Under(owner.transform, name);
 			if (et == typeof(GameObject)) return go ?? NewChild(owner, name);
 			Component comp = go?.GetComponent(et);
 			if (comp != null) return comp;

@@ -120,8 +120,13 @@ namespace Game.Tests
 			Harness.Start();
 			Plant(0);
 			var tree = Plant(1);
-			PlayerLoop.RunSeconds(GrowthTime + 1);
+			string harvest = Child(tree.GetView(), "m_FruitObj/m_HarvestBtn");
+			PlayerLoop.RunSeconds(1);
+			Assert.False(PlayerLoop.Click(harvest));
 			ClickTree(tree);
+			Assert.False(Plots[1].IsCanPlant());
+			PlayerLoop.RunSeconds(GrowthTime + 1);
+			Assert.True(PlayerLoop.Click(harvest));
 			PlayerLoop.Step(0.1f);
 			Assert.Equal(TDFruitTreeListTable.GetData(1).fruitNumber, Fruit.GetFruitCountByType(TreeType.Apple));
 			Assert.True(Plots[1].IsCanPlant());

@@ -92,6 +92,20 @@ namespace Game.Tests
 			Assert.True(GuideMgr.S.IsGuideFinish((int)GuideParamKey.CompleteTask));
 		}
 
+		[Fact]
+		public void GuideWithTwoTriggersStartsOnlyWhenBothAreReady()
+		{
+			Harness.Start();
+			ClickHighlight(401);
+			// The order guide: its first trigger alone does not start it.
+			TSingleton<EventSystem>.S.Send(EventID.OnTaskComleShow);
+			PlayerLoop.RunFrames(2);
+			Assert.Null(Highlight);
+			TSingleton<EventSystem>.S.Send(EventID.OnFruitChange);
+			PlayerLoop.RunFrames(2);
+			Assert.Equal(1, (int)Highlight.openArgs[1]);
+		}
+
 		static void DoubleYield()
 		{
 			Assert.True(PlayerLoop.Click(PathOf(Main.transform) + "/m_HarvestBtn"));
@@ -112,9 +126,9 @@ namespace Game.Tests
 			Assert.True(Hint(0).activeSelf);
 			Assert.True(PlayerLoop.Click(PathOf(Main.transform) + "/m_FertilizerBtn"));
 			Assert.False(Hint(0).activeSelf);
-			// Clicked once: no more tool hints.
+			// Clicked once: no more tool hints, though fertilizer is still empty.
 			while (Tools.UseToolByType(ToolsData.ToolsType.Potion)) { }
-			Assert.False(Hint(2).activeSelf);
+			Assert.False(Hint(0).activeSelf);
 
 			Assert.False(Hint(3).activeSelf);
 			DoubleYield();

@@ -155,7 +155,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DebugKeys_GAddsExperienceAndRAddsCoins()
+		public void DebugKeys_GAddsExperienceRAddsCoinsAndOPlaysTheAnimation()
 		{
 			Harness.Start();
 			double coins = Data.GetPlayerInfoData().GetCoinNum();
@@ -163,6 +163,9 @@ namespace Game.Tests
 			PlayerLoop.Step(0.1f);
 			PlayerLoop.PressKey(KeyCode.R);
 			PlayerLoop.Step(0.1f);
+			PlayerLoop.PressKey(KeyCode.O);
+			PlayerLoop.Step(0.1f);
+			Assert.Equal("animation", UnityEngine.Object.FindObjectOfType<testss>().ani.AnimationState.current.animationName);
 			var info = Data.GetPlayerInfoData();
 			Assert.Equal(2, info.GetLevel());
 			Assert.Equal(coins + 100 + TDPlayerLevelTable.GetData(1).rewardValue, info.GetCoinNum());
