@@ -35,10 +35,13 @@ DataClassHandler<CreditLocalData>.data.taskData.ResetAttend();
 
 private void OnCreditMissionInfoFetched(int key,params object[] args)
 {
-m_ArgsMissionInfo=args;
-// The counter is never reset, so every fetch after the second one re-applies the mission info
-// right away.
+// Only the first mission info counts toward the gate. The counter is never reset, so every
+// fetch once the gate is open re-applies the mission info right away.
+if(m_ArgsMissionInfo==null)
+{
 m_FetchCount+=1;
+}
+m_ArgsMissionInfo=args;
 if(m_FetchCount>=2)
 {
 UpdateMissionInfo();

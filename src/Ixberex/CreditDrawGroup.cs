@@ -133,8 +133,12 @@ namespace Ixberex
                     CallBack();
                     TMonoSingleton<UIMgr>.S.OpenPanel(CreditUI.CreditJackpotPopPanel, m_RwdId);
                     break;
-                // Game token rewards grant nothing here and leave the callback pending.
+                // Game token rewards go to the game through the same event as a game token holder.
                 case PropertyType.GameToken:
+                    TSingleton<EventSystem>.S.Send<CreditEventID>(CreditEventID.OnCreditAddGameToken, item.amount.ToString());
+                    m_CoverImg.gameObject.SetActive(false);
+                    CallBack();
+                    TMonoSingleton<UIMgr>.S.OpenPanel(CreditUI.CreditJackpotPopPanel, m_RwdId);
                     break;
             }
         }

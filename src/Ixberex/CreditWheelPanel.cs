@@ -38,8 +38,8 @@ namespace Ixberex
         Button m_CloseBtn;
 
         /// <summary>
-        /// Set for the length of a spin. It blocks a second spin and the back button until the
-        /// tween completes.
+        /// Set for the length of a spin. It blocks a second spin and the back and close buttons
+        /// until the tween completes.
         /// </summary>
         bool m_IsWheeling;
         int m_RewardId;
@@ -66,6 +66,10 @@ namespace Ixberex
 
         private void OnCloseBtnClick()
         {
+            if (m_IsWheeling)
+            {
+                return;
+            }
             isClickBtnClose = true;
             CloseSelfPanel();
             m_AdView.HideAd();
@@ -93,10 +97,14 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// Clicking the mixed ad view hides the ad and closes this panel.
+        /// Clicking the mixed ad view hides the ad and closes this panel, unless a spin is running.
         /// </summary>
         void OnClickMixView(int key, params object[] args)
         {
+            if (m_IsWheeling)
+            {
+                return;
+            }
             m_AdView.HideAd();
             XXLCallBack();
         }
@@ -144,6 +152,7 @@ namespace Ixberex
             if (!m_IsWheeling)
             {
                 CloseSelfPanel();
+                m_AdView.HideAd();
             }
         }
 

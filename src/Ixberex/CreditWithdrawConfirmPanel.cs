@@ -77,9 +77,11 @@ namespace Ixberex
                 var param = (CreditHttpPortData.Get_Invitation_Record.SubData)args[0];
                 m_TxtInvited.text = string.Format("已邀请好友：{0}人", param.total);
                 m_TxtOK.text = string.Format("达标人数：{0}人", param.valid);
-                // Withdrawal is allowed only when at least one friend is invited and every invited
-                // friend is valid. Zero invites never qualifies.
-                if (param.valid > 0 && param.total > 0 && param.valid >= param.total)
+                // Withdrawal is allowed only when at least one friend is invited, every invited
+                // friend is valid and the valid friends reach the configured count. Zero invites
+                // never qualifies.
+                if (param.valid > 0 && param.total > 0 && param.valid >= param.total
+                    && param.valid >= TSingleton<CreditRemoteConfMgr>.S.invitationHandler.inviteCountNeed)
                 {
                     m_TxtButton.text = "立即提现";
                     m_CanWithdraw = true;

@@ -1,4 +1,4 @@
-// Stand-in for the ad network's native (mix view) ad view: logs the request, shows nothing.
+// Stand-in for the ad network's native (mix view) ad view: logs each show and hide request, shows nothing.
 using TaurusXAdSdk.Api;
 using UnityEngine;
 
@@ -20,6 +20,7 @@ namespace Ixberex
 
 		public void HideAd()
 		{
+			Debug.Log("[Ad] mix view " + m_AdName + " hidden");
 		}
 	}
 }

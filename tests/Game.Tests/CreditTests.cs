@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -66,6 +68,12 @@ namespace Game.Tests
 				Assert.Equal(PropertyType.Coin, Args(CreditUI.GetPropertyPanel)[0]);
 				Assert.Equal(Local.strPt, Text("MainPanel/m_CoinText"));
 			}
+			// The accept panel's ad gives the doubled figure its button shows.
+			UIMgr.S.OpenTopPanel(UIID.AddToolsPanel, null, (int)ToolsData.ToolsType.Kettle, 1, 1);
+			Assert.Equal("领取水壶x10", Text("AddToolsPanel/m_AddToolBtnText"));
+			int kettles = tools.GetToolCountByType(ToolsData.ToolsType.Kettle);
+			Click("AddToolsPanel/m_AddToolBtn");
+			Assert.Equal(kettles + 10, tools.GetToolCountByType(ToolsData.ToolsType.Kettle));
 		}
 
 		[Fact]
@@ -78,6 +86,21 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(6);
 			Assert.NotNull(UIMgr.S.FindPanel(UIID.WheelPanel));
 			Assert.Equal(0, Local.wheelData.totalWheelCount);
+
+			// Leaving by the back button hides the wheel's ad.
+			var output = new StringWriter();
+			var stdout = System.Console.Out;
+			System.Console.SetOut(output);
+			try
+			{
+				Click("WheelPanel/m_BtnBack");
+			}
+			finally
+			{
+				System.Console.SetOut(stdout);
+			}
+			Assert.Null(UIMgr.S.FindPanel(UIID.WheelPanel));
+			Assert.Contains("[Ad] mix view MainMixView hidden", output.ToString());
 		}
 
 		[Fact]
@@ -114,6 +137,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(3, 2)]
 		[InlineData(0, 0)]
+		[InlineData(1, 1)]
 		public void WithdrawConfirmClosesBothPanelsUnlessEveryInviteIsValid(int total, int valid)
 		{
 			Harness.Start();
@@ -150,6 +174,17 @@ namespace Game.Tests
 				Assert.Equal(item.amount, item.type == "Coin" ? Local.GetPts() - pts : jp.phoneChips + jp.superPhoneChips + jp.coinBagPieces - pieces);
 				UIMgr.S.ClosePanelAsUIID(CreditUI.CreditJackpotPopPanel);
 			}
+
+			// A game token item goes to the game and ends the draw like the others.
+			TDCreditJackpotItemTable.Parse(Encoding.UTF8.GetBytes("Id\tType\tPortId\tAmount\n" + string.Join("\n", Enumerable.Range(0, 8).Select(i => i + "\tGameToken\t\t7"))));
+			string token = null;
+			EventSystem.S.Register(CreditEventID.OnCreditAddGameToken, (k, a) => token = (string)a[0]);
+			bool done = false;
+			draw.StartDraw(() => done = true);
+			TableLoader.Load(TDCreditJackpotItemTable.metaData);
+			Assert.True(done);
+			Assert.Equal("7", token);
+			Assert.NotNull(UIMgr.S.FindPanel(CreditUI.CreditJackpotPopPanel));
 		}
 
 		[Fact]

@@ -167,7 +167,7 @@ namespace Game.Tests
 		public void OrderInStockCompletesOnClickAndIsReplaced()
 		{
 			Harness.Start();
-			Assert.Equal(4, Orders.Length);
+			Assert.Equal(3, Orders.Length);
 			Fruit.AddFruitByType(TreeType.Apple, 100);
 			var order = Orders.First(o => o.IsCompleteTask());
 			var row = TDOrderFormTable.GetData(order.m_TaskID);
@@ -180,7 +180,8 @@ namespace Game.Tests
 			Assert.Equal(coins + row.orderReward, Player.GetCoinNum());
 			Assert.Equal(row.orderReward, Player.GetCompleteTaskCoinNum());
 			Assert.True(Player.GetExperience() > exp || Player.GetLevel() > 1);
-			Assert.Equal(4, Orders.Length);
+			// The replacement takes the freed ID: all three still differ.
+			Assert.Equal(new[] { 1, 2, 3 }, Orders.Select(o => o.m_TaskID).OrderBy(x => x));
 		}
 
 		[Fact]
@@ -284,6 +285,12 @@ namespace Game.Tests
 			var ids = Orders.Select(o => o.m_TaskID).ToArray();
 			Assert.Equal(2, ids[0]);
 			Assert.All(ids, id => Assert.InRange(id, 1, 3));
+
+			// An order asking for more fruits than are unlocked keeps one count per fruit.
+			var item = Object.Instantiate(Resources.Load<GameObject>("TaskItem")).GetComponent<TaskPaneItem>();
+			item.Init();
+			item.SetInfo(7, TDOrderFormTable.GetData(7).orderFruitType);
+			Assert.Single(item.GetComponentsInChildren<TaskItemChild>());
 		}
 
 		[Fact]

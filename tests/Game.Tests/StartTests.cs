@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -38,7 +39,18 @@ namespace Game.Tests
 			}
 			var seeds = F<SeedGridPanel>(panel, "m_SeedGridPanel").GetComponentsInChildren<SeedItem>();
 			Assert.True(seeds.Length >= 2);
-			Assert.Equal(4, F<TaskPanel>(panel, "m_TaskPanel").GetComponentsInChildren<TaskPaneItem>().Length);
+			// One seed allows three different orders.
+			var ids = F<TaskPanel>(panel, "m_TaskPanel").GetComponentsInChildren<TaskPaneItem>().Select(o => o.m_TaskID);
+			Assert.Equal(new[] { 1, 2, 3 }, ids.OrderBy(x => x));
+
+			// Hidden and opened again, the panel still follows the data and its buttons.
+			((AbstractAnimPanel)panel).HideSelfWithAnim();
+			PlayerLoop.RunSeconds(1);
+			UIMgr.S.OpenPanel(UIID.MainPanel);
+			Data.GetPlayerInfoData().AddExperience(30);
+			Assert.StartsWith("30/", F<Text>(panel, "m_ExperienceText").text);
+			Assert.True(PlayerLoop.Click("UIRoot/Canvas/MainPanel/m_WareHouseBtn"));
+			Assert.NotNull(UIMgr.S.FindPanel(UIID.WareHousePanle));
 		}
 
 		[Fact]
@@ -70,10 +82,17 @@ namespace Game.Tests
 		[Fact]
 		public void Offline_RestartAfterHalfAnHourOpensOfflinePanelAndAddsTools()
 		{
+			// The time stamped in one device language is read in another.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			Harness.Start();
+			PlayerLoop.RunSeconds(11);
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Harness.Restart();
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
 			PlayerLoop.Quit();
 			var json = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(SaveFile));
-			json["m_OfflineTime"] = DateTime.Now.AddMinutes(-31).ToString();
+			json["m_OfflineTime"] = DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture);
 			File.WriteAllText(SaveFile, json.ToJsonString());
 
 			Harness.Restart();
@@ -83,8 +102,11 @@ namespace Game.Tests
 			Assert.InRange(drawn, Define.OFFLINE_RATE_MIN, Define.OFFLINE_RATE_MAX);
 			Assert.Equal(30 + drawn, ToolSum());
 
-			F<Button>(panel, "m_DoubleBtn").onClick.Invoke();
+			Assert.True(PlayerLoop.Click("UIRoot/Canvas/OfflinePanel/m_DoubleBtn"));
 			PlayerLoop.RunSeconds(35);
+			Assert.Equal(30 + 2 * drawn, ToolSum());
+			// Doubled once only.
+			PlayerLoop.Click("UIRoot/Canvas/OfflinePanel/m_DoubleBtn");
 			Assert.Equal(30 + 2 * drawn, ToolSum());
 		}
 
@@ -204,6 +226,10 @@ namespace Game.Tests
 			Assert.Null(UIMgr.S.FindPanel(UIID.RewardYpeSelectPanel));
 			Assert.False(TSingleton<EventSystem>.S.Send(SDKEventID.OnMixViewViewClicked));
 			Assert.NotNull(UIMgr.S.FindPanel(UIID.SettingPanel));
+			// The order list's handlers go with the main panel.
+			UIMgr.S.ClosePanelAsUIID(UIID.MainPanel);
+			PlayerLoop.Step(0.1f);
+			Assert.False(TSingleton<EventSystem>.S.Send(EventID.OnCompleteTask, 1));
 		}
 
 		static void Parse(string text)

@@ -232,9 +232,8 @@ namespace SydaTia.Game
                 {
                     wheelId = 1;
                 }
-                // Grants the single amount from the table, not the doubled figure shown on the
-                // button.
-                int addAmount = TDCreditWheelTable.GetData(wheelId).amount;
+                // Grants the doubled figure shown on the button.
+                int addAmount = TDCreditWheelTable.GetData(wheelId).amount * 2;
 
                 TSingleton<GameDataMgr>.S.GetToolsData().AddToolByType(m_ToolsType, addAmount);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -20,7 +21,7 @@ namespace SydaTia.Game
         public TaskData m_TaskData;
         /// <summary>
         /// "0" means no offline time has been recorded yet. Otherwise it holds a DateTime in
-        /// current-culture text form.
+        /// invariant-culture text form.
         /// </summary>
         public string m_OfflineTime;
         public int LifetimeAdCount;
@@ -101,9 +102,9 @@ namespace SydaTia.Game
 
         public void SetLastOfflineTime()
         {            
-            // Stored with the current culture's format and read back with Convert.ToDateTime,
-            // which also uses the current culture.
-            m_OfflineTime = DateTime.Now.ToString();
+            // Stored with the invariant culture's format and read back with it, so a change of
+            // device language between sessions still reads.
+            m_OfflineTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
             SetDataDirty();
         }
         
@@ -115,7 +116,12 @@ namespace SydaTia.Game
             // reward threshold.
             if (!m_OfflineTime.Equals("0"))
             {
-                DateTime lastOfflineTime = Convert.ToDateTime(m_OfflineTime);
+                // A time saved in the device's own format by an earlier version is read with it.
+                DateTime lastOfflineTime;
+                if (!DateTime.TryParse(m_OfflineTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastOfflineTime))
+                {
+                    lastOfflineTime = Convert.ToDateTime(m_OfflineTime);
+                }
                 TimeSpan totalOfflineTime = DateTime.Now - lastOfflineTime;
                 time = totalOfflineTime.TotalSeconds;
             }

@@ -13,13 +13,14 @@ namespace SydaTia.Game
         public int m_EndX;
 
         private GuideType m_GuideType;
+        private Button m_Btn;
 
         /// <summary>
-        /// The listener is added to the button on every call and never removed, so repeated calls
-        /// stack up.
+        /// The listener is added to the button on every call and removed from it on its click.
         /// </summary>
         public void StartGuide(string str,Button btn, GuideType gt ) {
             m_GuideType = gt;
+            m_Btn = btn;
             gameObject.SetActive(true);
             m_Text.text = TDLanguageTable.Get(str);
             btn.onClick.AddListener(OnBtnClick);
@@ -37,6 +38,7 @@ namespace SydaTia.Game
                 PlayerPrefs.SetInt("SecondGuide", 1);
             }
           
+            m_Btn.onClick.RemoveListener(OnBtnClick);
             gameObject.SetActive(false) ;
         }
     }

@@ -397,17 +397,21 @@ namespace SydaTia.Game
 		}
 
 		/// <summary>
-		/// Only the warehouse button listener and some of the events registered in OnUIInit are
-		/// removed here.
+		/// The warehouse button listener and the events registered once in OnUIInit are removed
+		/// when the panel closes, so they still work after a hide and a reopen.
 		/// </summary>
-		protected override void OnPanelHideComplete()
+		protected override void OnClose()
 		{
-			base.OnPanelHideComplete();
+			base.OnClose();
 			m_WareHouseBtn.onClick.RemoveListener(OnWareHouseBtnClick);
 			TSingleton<EventSystem>.S.UnRegister(EventID.OnLevelUp, OnEventHandle);
 			TSingleton<EventSystem>.S.UnRegister(EventID.OnExperienceChange, OnEventHandle);
-			TSingleton<EventSystem>.S.UnRegister(EventID.OnAddCoinNum, OnEventHandle);
+			TSingleton<EventSystem>.S.UnRegister(CreditEventID.OnCreditPtUpdate, OnEventHandle);
 			TSingleton<EventSystem>.S.UnRegister(EventID.OnToolsCountUpdate, OnEventHandle);
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnTimeRefresh, OnEventHandle);
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnFruitChange, OnEventHandle);
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnDoubleGetEffectBegin, OnEventHandle);
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnDoubleGetEffectEnd, OnEventHandle);
 
 		}
 	}

@@ -8,7 +8,7 @@ namespace SydaTia.Game
 {
 	/// <summary>
 	/// Offline reward panel. args[0] is the number of random tool draws. Opening the panel already
-	/// credits the drawn tools once.
+	/// credits the drawn tools once; the double button credits them once more.
 	/// </summary>
 	public class OfflinePanel : AbstractAnimPanel
     {
@@ -39,6 +39,7 @@ namespace SydaTia.Game
 	        // works. Anything else makes int.Parse throw.
 	        int count = int.Parse(args[0].ToString());
 	        UpdateToolUI(count);
+	        m_DoubleBtn.interactable = true;
 
 	        // The ad is placed from the top, offset by the view's anchored y taken as a positive
 	        // height.
@@ -51,7 +52,7 @@ namespace SydaTia.Game
         void UpdateToolUI(int count)
         {
 	        // The draw happens here, and AddTool at the end credits it. The same dictionary is
-	        // credited again if the ad is watched.
+	        // credited once more if the ad is watched.
 	        m_ToolDic = GetTool(count);
 	        // Types that were not drawn have no key, so every text starts at X0.
 	        m_KettleCountText.text = "X0";
@@ -136,8 +137,10 @@ namespace SydaTia.Game
 
         void OnLookADSuccessCallBack()
         {
-	        // Credits the same counts a second time, which doubles the reward.
+	        // Credits the same counts a second time, which doubles the reward; the button is then
+	        // off, so it doubles only once.
 	        AddTool();
+	        m_DoubleBtn.interactable = false;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace SydaTia.Game
 		private double m_Experience;
 		public int m_TodayGetCoinFromTask;
 		public int m_TodayCompleteTaskCount;
-		private int m_TodayGetExperience;
+		public int m_TodayGetExperience;
 		public int m_ClickDoubleGetBtnCount;
 		public int m_OpenWareHouseBtnCount;
 		public int m_ClickHeadBtnCount;

@@ -28,6 +28,11 @@ namespace SydaTia.Game
 			RefreshTreeItem();
 		}
 
+		private void OnDestroy()
+		{
+			TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnUnLockSeed, OnUnLockSeedMethod);
+		}
+
 		/// <summary>
 		/// Only seeds past those already shown are appended, so GetUnLockSeed must keep earlier
 		/// seeds in the same order. The locked placeholder is rebuilt each time so it stays after

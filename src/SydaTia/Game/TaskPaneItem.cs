@@ -153,7 +153,8 @@ namespace SydaTia.Game
 				
 				int value = int.Parse(tasks[i]);
 				
-				m_TaskInfoDic.Add(type, value);
+				// With every unlocked type already used, the extra count is dropped.
+				m_TaskInfoDic.TryAdd(type, value);
 			}
 			
 			//初始化子任务

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace SydaTia.Game
 {
 	/// <summary>
-	/// Keeps four orders at first. Each completion adds one more until the day's task coins reach
-	/// 600.
+	/// Keeps four orders at first, as far as there are different order IDs. Each completion adds
+	/// one more until the day's task coins reach 600.
 	/// </summary>
 	public class TaskPanel : MonoBehaviour
 	{
@@ -50,6 +50,7 @@ namespace SydaTia.Game
 
 		void OnCompleteTaskMethod(int key, params object[] param)
 		{
+			m_TaskList.Remove((int)param[0]);
 			AddTaskItem();
 		}
 		void Update()
@@ -90,17 +91,23 @@ namespace SydaTia.Game
 				if (order != null)
 				{
 					item.SetInfo(taskID, order.orderFruitType);
+					m_TaskList.Add(taskID);
 				}
 				else
 				{
 					Debug.LogError("获取数据为空");
 				}
 			}
+			else
+			{
+				// No free order ID: the empty item would count as complete, so it goes.
+				Destroy(item.gameObject);
+			}
 		}
 
 		/// <summary>
-		/// Picks an ID in 1..allCount and steps forward on a clash. Returns -1 after allCount
-		/// tries. For allCount 3, Random.Range(1, 4) gives 1 to 3.
+		/// Picks an ID in 1..allCount and steps forward on a clash, wrapping to 1. Returns -1 after
+		/// allCount tries. For allCount 3, Random.Range(1, 4) gives 1 to 3.
 		/// </summary>
 		int GetTaskID()
 		{
@@ -122,7 +129,7 @@ namespace SydaTia.Game
 				repeatCount++;
 				if (taskID > allCount)
 				{
-					taskID = 0;
+					taskID = 1;
 				}
 			}
 			
@@ -149,6 +156,12 @@ namespace SydaTia.Game
 				return TDOrderFormTable.count;
 			}
 			return 1;
+		}
+
+		private void OnDestroy()
+		{
+			TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnGetTaskCoinUpdate, OnGetTaskCoinUpdateMethod);
+			TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnCompleteTask, OnCompleteTaskMethod);
 		}
 	}
 }
