@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text;
 using Ixberex;
@@ -88,19 +87,9 @@ namespace Game.Tests
 			Assert.Equal(0, Local.wheelData.totalWheelCount);
 
 			// Leaving by the back button hides the wheel's ad.
-			var output = new StringWriter();
-			var stdout = System.Console.Out;
-			System.Console.SetOut(output);
-			try
-			{
-				Click("WheelPanel/m_BtnBack");
-			}
-			finally
-			{
-				System.Console.SetOut(stdout);
-			}
+			string output = Harness.Output(() => Click("WheelPanel/m_BtnBack"));
 			Assert.Null(UIMgr.S.FindPanel(UIID.WheelPanel));
-			Assert.Contains("[Ad] mix view MainMixView hidden", output.ToString());
+			Assert.Contains("[Ad] mix view MainMixView hidden", output);
 		}
 
 		[Fact]

@@ -49,6 +49,23 @@ namespace Game.Tests
 			PlayerLoop.Step(0.1f);
 		}
 
+		/// <summary>What the game prints while act runs.</summary>
+		public static string Output(Action act)
+		{
+			var output = new StringWriter();
+			var stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				act();
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			return output.ToString();
+		}
+
 		/// <summary>Clears the static state of every singleton and save holder, as a new process would have it.</summary>
 		static void ResetSingletons()
 		{

@@ -157,20 +157,13 @@ namespace Game.Tests
 			Assert.IsType<WangZhuan_SettingPanel>(panel);
 			Assert.Equal(Application.version, F<Text>(panel, "m_TxtVer").text);
 
-			var output = new StringWriter();
-			var stdout = Console.Out;
-			Console.SetOut(output);
-			try
+			string output = Harness.Output(() =>
 			{
 				F<Button>(panel, "m_BtnQA").onClick.Invoke();
 				F<Button>(panel, "m_BtnUA").onClick.Invoke();
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			Assert.Contains("OpenURL: " + CreditHttpConfig.FAQ, output.ToString());
-			Assert.Contains("OpenURL: " + CreditHttpConfig.userAgreement, output.ToString());
+			});
+			Assert.Contains("OpenURL: " + CreditHttpConfig.FAQ, output);
+			Assert.Contains("OpenURL: " + CreditHttpConfig.userAgreement, output);
 
 			F<Button>(panel, "m_BtnClose").onClick.Invoke();
 			Assert.Null(UIMgr.S.FindPanel(UIID.SettingPanel));
