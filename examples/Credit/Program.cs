@@ -10,7 +10,7 @@ new GameObject("AppLoader").AddComponent<AppLoader>();
 while (UIMgr.S.FindPanel(UIID.MainPanel) == null) PlayerLoop.Step(0.1f);
 CreditHttpPortData.Mission_Submit.Record last = null;
 EventSystem.S.Register(CreditEventID.OnCreditMissionVerified, (k, a) => last = ((CreditHttpPortData.Mission_Submit.SubData)a[0]).record);
-const string C = "UIRoot/Canvas/";
+const string CanvasPath = "UIRoot/Canvas/";
 
 Step("Open the host panel: one task item per daily record, one per achievement, one prize item per prize row");
 UIMgr.S.OpenPanel(ExampleUI.CreditCenterPanel);
@@ -63,10 +63,10 @@ Show("CreditWithdrawPanel/m_TxtTokens");
 PlayerLoop.Quit();
 
 static void Step(string s) => Console.WriteLine("\n== " + s);
-static void Show(string path) => Console.WriteLine(PlayerLoop.Show(C + path));
+static void Show(string path) => Console.WriteLine(PlayerLoop.Show(CanvasPath + path));
 static void Click(string path)
 {
-	Console.WriteLine($"click {path}: {PlayerLoop.Click(C + path)}");
+	Console.WriteLine($"click {path}: {PlayerLoop.Click(CanvasPath + path)}");
 	PlayerLoop.RunSeconds(0.5f);
 }
 

@@ -11,17 +11,17 @@ const string usage = "commands: wait S | frames N | click PATH | drag PATH TARGE
 string line;
 while ((line = Console.ReadLine()) != null)
 {
-	string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-	if (a.Length == 0 || a[0].StartsWith("#")) continue;
+	string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+	if (words.Length == 0 || words[0].StartsWith("#")) continue;
 	Console.WriteLine("> " + line.Trim());
-	string cmd = a[0].ToLowerInvariant(), arg = a.Length > 1 ? a[1] : null;
+	string cmd = words[0].ToLowerInvariant(), arg = words.Length > 1 ? words[1] : null;
 	try
 	{
 		if (cmd == "quit") break;
 		else if (cmd == "wait" && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) { PlayerLoop.RunSeconds(s); Console.WriteLine($"time {Time.time:0.0}"); }
 		else if (cmd == "frames" && int.TryParse(arg, out int n)) { PlayerLoop.RunFrames(n); Console.WriteLine($"time {Time.time:0.0}"); }
 		else if (cmd == "click" && arg != null) Act(PlayerLoop.Find(arg) == null ? "click: not found" : PlayerLoop.Click(arg) ? "click: ok" : "click: inactive, not interactable or no handler");
-		else if (cmd == "drag" && a.Length > 2) Act(PlayerLoop.Find(arg) == null || PlayerLoop.Find(a[2]) == null ? "drag: not found" : PlayerLoop.Drag(arg, a[2]) ? "drag: ok" : "drag: no drag handler");
+		else if (cmd == "drag" && words.Length > 2) Act(PlayerLoop.Find(arg) == null || PlayerLoop.Find(words[2]) == null ? "drag: not found" : PlayerLoop.Drag(arg, words[2]) ? "drag: ok" : "drag: no drag handler");
 		else if (cmd == "key" && Enum.TryParse(arg, true, out KeyCode k)) { PlayerLoop.PressKey(k); Act("key: " + k); }
 		else if (cmd == "pause" && (arg == "on" || arg == "off")) { PlayerLoop.Pause(arg == "on"); Act("pause: " + arg); }
 		else if (cmd == "focus" && (arg == "on" || arg == "off")) { PlayerLoop.Focus(arg == "on"); Act("focus: " + arg); }

@@ -117,13 +117,13 @@ DataClassHandler<CreditLocalData>.data.achievementData.GetAchieveRecorder(achiev
 // An id that matched an achievement skips the jackpot-task lookup.
 continue;
 }
-var achiConf=TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
-if(achiConf==null)
+var jpTaskConf=TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
+if(jpTaskConf==null)
 {
 continue;
 }
 // The indexer assumes the jackpot task map holds every id in the config table.
-DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[achiConf.id].UpdateDes(data.data[i].name);
+DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[jpTaskConf.id].UpdateDes(data.data[i].name);
 }
 else if(limitType=="daily")
 {
@@ -143,10 +143,10 @@ DataClassHandler<CreditLocalData>.data.taskData.GetDailyMap()[taskConf.id].Updat
 }
 }
 }
-var achievementConf1=TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
-if(achievementConf1!=null)
+var jpTaskConf=TDCreditJPTaskTable.GetAchievementConf(data.data[i].id);
+if(jpTaskConf!=null)
 {
-DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[achievementConf1.id].UpdateDes(data.data[i].name);
+DataClassHandler<CreditJackpotData>.data.GetCreditJPTaskDatas()[jpTaskConf.id].UpdateDes(data.data[i].name);
 }
 }
 }
@@ -324,26 +324,26 @@ TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel,nul
 private void HandleDailyMissionFailed(string missionId)
 {
 // The "over daily limit" notice is shown only for ids recognised below. Unknown ids fail silently.
-bool hasce=false;
+bool showLimitNotice=false;
 
 if(missionId=="daily_dropcoin" || missionId=="daily_popcoin" || missionId=="egg")
 {
-hasce=true;
+showLimitNotice=true;
 }
 else if(missionId.Contains("egg") && !missionId.Contains("daily"))
 {
-hasce=true;
+showLimitNotice=true;
 }
 else if(missionId.Contains("daily_dropcoin"))
 {
-hasce=true;
+showLimitNotice=true;
 }
 else if(missionId.Contains("act_"))
 {
 // act_chancedaily is excluded from the notice but still falls into this branch.
 if(!missionId.Equals("act_chancedaily"))
 {
-hasce=true;
+showLimitNotice=true;
 }
 if(missionId.Equals("act_chancevideo"))
 {
@@ -358,10 +358,10 @@ TDCreditTask taskConf=TDCreditTaskTable.GetTaskConf(CreditUtils.GetOriginMission
 if(taskConf!=null)
 {
 DataClassHandler<CreditLocalData>.data.taskData.GetDailyMap()[taskConf.id].GetReward();
-hasce=true;
+showLimitNotice=true;
 }
 }
-if(hasce)
+if(showLimitNotice)
 {
 TMonoSingleton<UIMgr>.S.OpenTopPanel<CreditUI>(CreditUI.CreditCommonPopPanel,null,"当前奖励超出每日领取次数上限");
 }

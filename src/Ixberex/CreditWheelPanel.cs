@@ -187,18 +187,18 @@ namespace Ixberex
             m_TrsItemParent.DORotate(new Vector3(0, 0, 360 * UnityEngine.Random.Range(4, 7)-(m_RewardId*itemRot)-m_Offset), 4.5f, RotateMode.FastBeyond360).OnUpdate(()=> 
             {
                 float nowZ = m_TrsItemParent.eulerAngles.z;
-                float detaZ = 0;
+                float deltaZ = 0;
                 if (nowZ >= lastZ)
                 {
-                    detaZ = nowZ - lastZ;
+                    deltaZ = nowZ - lastZ;
                 }
                 else
                 {
                     // Handles wraparound past 360: going from 350 to 10 gives a delta of 20.
-                    detaZ = 360f - lastZ + nowZ;
+                    deltaZ = 360f - lastZ + nowZ;
                 }
 
-                if (detaZ >= 35)
+                if (deltaZ >= 35)
                 {
                     lastZ = m_TrsItemParent.eulerAngles.z;
                 }

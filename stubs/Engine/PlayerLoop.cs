@@ -74,7 +74,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		}
-		static Hooks H(MonoBehaviour mb) => HooksOf(mb.GetType());
+		static Hooks HooksOf(MonoBehaviour mb) => HooksOf(mb.GetType());
 
 		internal static void EnterScene(GameObject go)
 		{
@@ -93,20 +93,20 @@ namespace UnityEngine
 		{
 			if (mb.m_Awoken) return;
 			mb.m_Awoken = true;
-			Call(mb, H(mb).Awake);
+			Call(mb, HooksOf(mb).Awake);
 			if (mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) Enable(mb);
 		}
 		static void Enable(MonoBehaviour mb)
 		{
 			if (mb.m_OnEnabled) return;
 			mb.m_OnEnabled = true;
-			Call(mb, H(mb).OnEnable);
+			Call(mb, HooksOf(mb).OnEnable);
 		}
 		static void Disable(MonoBehaviour mb)
 		{
 			if (!mb.m_OnEnabled) return;
 			mb.m_OnEnabled = false;
-			Call(mb, H(mb).OnDisable);
+			Call(mb, HooksOf(mb).OnDisable);
 		}
 		internal static void EnabledChanged(MonoBehaviour mb)
 		{
@@ -163,7 +163,7 @@ namespace UnityEngine
 			{
 				Disable(mb);
 				StopCoroutines(mb, null);
-				if (mb.m_Awoken) Call(mb, H(mb).OnDestroy);
+				if (mb.m_Awoken) Call(mb, HooksOf(mb).OnDestroy);
 			}
 			c.m_Destroyed = true;
 		}
@@ -281,14 +281,14 @@ namespace UnityEngine
 				if (!mb.m_Started && mb.m_Awoken && mb.isActiveAndEnabled)
 				{
 					mb.m_Started = true;
-					Call(mb, H(mb).Start);
+					Call(mb, HooksOf(mb).Start);
 				}
 		}
 		static void Tick(MonoBehaviour[] all, Func<Hooks, MethodInfo> pick)
 		{
 			foreach (MonoBehaviour mb in all)
 			{
-				MethodInfo m = pick(H(mb));
+				MethodInfo m = pick(HooksOf(mb));
 				if (m != null && mb.m_Started && mb.isActiveAndEnabled) Call(mb, m);
 			}
 		}
@@ -315,7 +315,7 @@ namespace UnityEngine
 		static void SendApp(Func<Hooks, MethodInfo> pick, params object[] args)
 		{
 			foreach (MonoBehaviour mb in s_All.ToArray())
-				if (mb.isActiveAndEnabled) Call(mb, pick(H(mb)), args);
+				if (mb.isActiveAndEnabled) Call(mb, pick(HooksOf(mb)), args);
 		}
 
 		public static void PressKey(KeyCode k) => s_KeysPending.Add(k);

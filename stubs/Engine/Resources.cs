@@ -185,7 +185,7 @@ namespace UnityEngine
 		}
 
 		// As a prefab's reference: the object of that name anywhere under the owner, the nearest first.
-		static GameObject Under(Transform owner, string name)
+		static GameObject FindDescendant(Transform owner, string name)
 		{
 			for (List<Transform> level = owner.m_Children; level.Count > 0; level = level.SelectMany(t => t.m_Children).ToList())
 			{
@@ -195,18 +195,18 @@ namespace UnityEngine
 			return null;
 		}
 
-		static object Make(GameObject owner, string name, Type et, Dictionary<string, int> counts, int depth)
+		static object Make(GameObject owner, string name, Type fieldType, Dictionary<string, int> counts, int depth)
 		{
-			if (et == typeof(Sprite)) return new Sprite(name);
-			GameObject go = Under(owner.transform, name);
-			if (et == typeof(GameObject)) return go ?? NewChild(owner, name);
-			Component comp = go?.GetComponent(et);
+			if (fieldType == typeof(Sprite)) return new Sprite(name);
+			GameObject go = FindDescendant(owner.transform, name);
+			if (fieldType == typeof(GameObject)) return go ?? NewChild(owner, name);
+			Component comp = go?.GetComponent(fieldType);
 			if (comp != null) return comp;
 			// A game-script field whose type an ancestor already has is a back-reference: point it there.
-			if (et.Assembly != typeof(Resources).Assembly)
+			if (fieldType.Assembly != typeof(Resources).Assembly)
 				for (Transform t = owner.transform; t != null; t = t.parent)
-					if ((comp = t.gameObject.GetComponent(et)) != null) return comp;
-			Type concrete = Concrete(et);
+					if ((comp = t.gameObject.GetComponent(fieldType)) != null) return comp;
+			Type concrete = Concrete(fieldType);
 			if (concrete == null) return null;
 			go = go ?? NewChild(owner, name);
 			comp = go.AddComponent(concrete);

@@ -10,7 +10,7 @@ namespace Ixberex
 			Debug.Log("[Ad] init");
 		}
 
-		public void ShowSpalshAD(string tag)
+		public void ShowSplashAD(string tag)
 		{
 			Debug.Log("[Ad] splash " + tag);
 		}

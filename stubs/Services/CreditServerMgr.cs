@@ -37,18 +37,18 @@ namespace Ixberex
 			string path = Path.Combine(AppContext.BaseDirectory, "Resources", "CreditServer.txt");
 			foreach (string line in File.ReadAllLines(path))
 			{
-				string[] t = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-				if (t.Length == 0 || t[0].StartsWith("#"))
+				string[] cells = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				if (cells.Length == 0 || cells[0].StartsWith("#"))
 				{
 					continue;
 				}
-				switch (t[0])
+				switch (cells[0])
 				{
-					case "Latency": m_Latency = float.Parse(t[1]); break;
-					case "InviteTotal": m_InviteTotal = int.Parse(t[1]); break;
-					case "InviteValid": m_InviteValid = int.Parse(t[1]); break;
+					case "Latency": m_Latency = float.Parse(cells[1]); break;
+					case "InviteTotal": m_InviteTotal = int.Parse(cells[1]); break;
+					case "InviteValid": m_InviteValid = int.Parse(cells[1]); break;
 					case "Mission":
-						m_Missions.Add(new Mission { id = t[1], limitType = t[2], limit = int.Parse(t[3]), bonus = int.Parse(t[4]), multiply = int.Parse(t[5]), name = t.Length > 6 ? t[6] : t[1] });
+						m_Missions.Add(new Mission { id = cells[1], limitType = cells[2], limit = int.Parse(cells[3]), bonus = int.Parse(cells[4]), multiply = int.Parse(cells[5]), name = cells.Length > 6 ? cells[6] : cells[1] });
 						break;
 				}
 			}
@@ -67,7 +67,7 @@ namespace Ixberex
 		}
 
 		/// <summary>Credits a verified record's points once more (multiply - 1 times); a record is multiplied once.</summary>
-		public void MissionSubmitMultple(string missionId, string recordId)
+		public void MissionSubmitMultiple(string missionId, string recordId)
 		{
 			Answer(() =>
 			{

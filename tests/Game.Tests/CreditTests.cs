@@ -10,16 +10,16 @@ namespace Game.Tests
 {
 	public class CreditTests
 	{
-		const string C = "UIRoot/Canvas/";
+		const string CanvasPath = "UIRoot/Canvas/";
 		static CreditLocalData Local => DataClassHandler<CreditLocalData>.data;
 
 		static void Click(string path)
 		{
-			Assert.True(PlayerLoop.Click(C + path), path);
+			Assert.True(PlayerLoop.Click(CanvasPath + path), path);
 			PlayerLoop.RunSeconds(1);
 		}
 
-		static string Text(string path) => PlayerLoop.Find(C + path).GetComponent<Text>().text;
+		static string Text(string path) => PlayerLoop.Find(CanvasPath + path).GetComponent<Text>().text;
 
 		static object[] Args<T>(T id) => UIMgr.S.FindPanel(id)?.openArgs;
 
@@ -188,13 +188,13 @@ namespace Game.Tests
 			Assert.Equal(TDCreditTaskTable.count, items.Length);
 			Assert.Equal(TDCreditAchievementTable.count, achieve.GetComponentsInChildren<CreditTaskItemBase>(true).Count(x => x.name == "m_ItemBase(Clone)"));
 			// Sign: the staged daily mission id comes back in the mission info and updates the record.
-			PlayerLoop.Click(C + "CreditMixAdDisplayPanel/CreditDailyTaskGroup/m_Scroll/content/m_ItemBase(Clone)#0/m_BtnClaim");
+			PlayerLoop.Click(CanvasPath + "CreditMixAdDisplayPanel/CreditDailyTaskGroup/m_Scroll/content/m_ItemBase(Clone)#0/m_BtnClaim");
 			PlayerLoop.RunSeconds(1);
 			Assert.True(Local.signData.isSignedToday);
 			Assert.Equal(50, Local.taskData.GetDailyMap()[1].pt);
 			Assert.Equal("50", items[0].transform.Find("m_TxtPt").GetComponent<Text>().text);
 			// Another task: the reward is marked and GetPropertyPanel offers the double.
-			PlayerLoop.Click(C + "CreditMixAdDisplayPanel/CreditDailyTaskGroup/m_Scroll/content/m_ItemBase(Clone)#1/m_BtnClaim");
+			PlayerLoop.Click(CanvasPath + "CreditMixAdDisplayPanel/CreditDailyTaskGroup/m_Scroll/content/m_ItemBase(Clone)#1/m_BtnClaim");
 			PlayerLoop.RunSeconds(1);
 			Assert.True(Local.taskData.GetDailyMap()[2].rewarded);
 			Assert.False(items[1].GetComponentInChildren<Button>().interactable);
@@ -237,14 +237,14 @@ namespace Game.Tests
 		public void WeightedPicksFollowTheWeightsAndSkipUsedUpItems()
 		{
 			Harness.Start();
-			var wheel = new int[TDCreditWheelTable.count];
+			var hitsPerSlice = new int[TDCreditWheelTable.count];
 			for (int i = 0; i < 10000; i++)
 			{
-				wheel[CreditWheelMgr.S.GetRandomTarId()]++;
+				hitsPerSlice[CreditWheelMgr.S.GetRandomTarId()]++;
 			}
-			for (int i = 0; i < wheel.Length; i++)
+			for (int i = 0; i < hitsPerSlice.Length; i++)
 			{
-				Assert.InRange(wheel[i], TDCreditWheelTable.dataList[i].weight * 70, TDCreditWheelTable.dataList[i].weight * 130);
+				Assert.InRange(hitsPerSlice[i], TDCreditWheelTable.dataList[i].weight * 70, TDCreditWheelTable.dataList[i].weight * 130);
 			}
 			var jp = DataClassHandler<CreditJackpotData>.data;
 			for (int i = 0; i < 3; i++)

@@ -15,7 +15,7 @@ namespace Game.Tests
 	/// <summary>Start and main screen: start, save/load, offline reward, daily refresh, settings, debug keys, tables.</summary>
 	public class StartTests
 	{
-		static T F<T>(object o, string field)
+		static T Field<T>(object o, string field)
 		{
 			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 		}
@@ -30,17 +30,17 @@ namespace Game.Tests
 			Harness.Start();
 			var panel = UIMgr.S.FindPanel(UIID.MainPanel);
 			Assert.Null(UIMgr.S.FindPanel(UIID.LogoPanel));
-			Assert.Equal("1", F<Text>(panel, "m_LevelText").text);
-			Assert.Equal("0/" + TDPlayerLevelTable.GetData(1).upgradeExperience, F<Text>(panel, "m_ExperienceText").text);
-			Assert.Equal("0", F<Text>(panel, "m_CoinText").text);
+			Assert.Equal("1", Field<Text>(panel, "m_LevelText").text);
+			Assert.Equal("0/" + TDPlayerLevelTable.GetData(1).upgradeExperience, Field<Text>(panel, "m_ExperienceText").text);
+			Assert.Equal("0", Field<Text>(panel, "m_CoinText").text);
 			foreach (var field in new[] { "m_KettleText", "m_FertilizerText", "m_PesticidesText" })
 			{
-				Assert.EndsWith("x10", F<Text>(panel, field).text);
+				Assert.EndsWith("x10", Field<Text>(panel, field).text);
 			}
-			var seeds = F<SeedGridPanel>(panel, "m_SeedGridPanel").GetComponentsInChildren<SeedItem>();
+			var seeds = Field<SeedGridPanel>(panel, "m_SeedGridPanel").GetComponentsInChildren<SeedItem>();
 			Assert.True(seeds.Length >= 2);
 			// One seed allows three different orders.
-			var ids = F<TaskPanel>(panel, "m_TaskPanel").GetComponentsInChildren<TaskPaneItem>().Select(o => o.m_TaskID);
+			var ids = Field<TaskPanel>(panel, "m_TaskPanel").GetComponentsInChildren<TaskPaneItem>().Select(o => o.m_TaskID);
 			Assert.Equal(new[] { 1, 2, 3 }, ids.OrderBy(x => x));
 
 			// Hidden and opened again, the panel still follows the data and its buttons.
@@ -48,7 +48,7 @@ namespace Game.Tests
 			PlayerLoop.RunSeconds(1);
 			UIMgr.S.OpenPanel(UIID.MainPanel);
 			Data.GetPlayerInfoData().AddExperience(30);
-			Assert.StartsWith("30/", F<Text>(panel, "m_ExperienceText").text);
+			Assert.StartsWith("30/", Field<Text>(panel, "m_ExperienceText").text);
 			Assert.True(PlayerLoop.Click("UIRoot/Canvas/MainPanel/m_WareHouseBtn"));
 			Assert.NotNull(UIMgr.S.FindPanel(UIID.WareHousePanle));
 		}
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Harness.Restart();
 			var panel = UIMgr.S.FindPanel(UIID.OfflinePanel);
 			Assert.NotNull(panel);
-			int drawn = F<System.Collections.Generic.Dictionary<ToolsData.ToolsType, int>>(panel, "m_ToolDic").Values.Sum();
+			int drawn = Field<System.Collections.Generic.Dictionary<ToolsData.ToolsType, int>>(panel, "m_ToolDic").Values.Sum();
 			Assert.InRange(drawn, Define.OFFLINE_RATE_MIN, Define.OFFLINE_RATE_MAX);
 			Assert.Equal(30 + drawn, ToolSum());
 
@@ -118,7 +118,7 @@ namespace Game.Tests
 		[Fact]
 		public void Offline_RewardGrowsWithTimeUpToTheCap()
 		{
-			var strategy = TSingleton<OfflineRewardMgr>.S.OfflineReawrdStargegy;
+			var strategy = TSingleton<OfflineRewardMgr>.S.OfflineRewardStrategy;
 			Assert.Equal(0, strategy.GetReward(Define.OFFLINE_MIN_TIME - 1));
 			Assert.InRange(strategy.GetReward(Define.OFFLINE_MIN_TIME), Define.OFFLINE_RATE_MIN, Define.OFFLINE_RATE_MAX);
 			int periods = Define.OFFLINE_MAX_TIME * 60 / Define.OFFLINE_MIN_TIME;
@@ -152,20 +152,20 @@ namespace Game.Tests
 		{
 			Harness.Start();
 			var main = UIMgr.S.FindPanel(UIID.MainPanel);
-			F<Button>(main, "m_SettingBtn").onClick.Invoke();
+			Field<Button>(main, "m_SettingBtn").onClick.Invoke();
 			var panel = UIMgr.S.FindPanel(UIID.SettingPanel);
 			Assert.IsType<WangZhuan_SettingPanel>(panel);
-			Assert.Equal(Application.version, F<Text>(panel, "m_TxtVer").text);
+			Assert.Equal(Application.version, Field<Text>(panel, "m_TxtVer").text);
 
 			string output = Harness.Output(() =>
 			{
-				F<Button>(panel, "m_BtnQA").onClick.Invoke();
-				F<Button>(panel, "m_BtnUA").onClick.Invoke();
+				Field<Button>(panel, "m_BtnQA").onClick.Invoke();
+				Field<Button>(panel, "m_BtnUA").onClick.Invoke();
 			});
 			Assert.Contains("OpenURL: " + CreditHttpConfig.FAQ, output);
 			Assert.Contains("OpenURL: " + CreditHttpConfig.userAgreement, output);
 
-			F<Button>(panel, "m_BtnClose").onClick.Invoke();
+			Field<Button>(panel, "m_BtnClose").onClick.Invoke();
 			Assert.Null(UIMgr.S.FindPanel(UIID.SettingPanel));
 		}
 
@@ -180,7 +180,7 @@ namespace Game.Tests
 			PlayerLoop.Step(0.1f);
 			PlayerLoop.PressKey(KeyCode.O);
 			PlayerLoop.Step(0.1f);
-			Assert.Equal("animation", UnityEngine.Object.FindObjectOfType<testss>().ani.AnimationState.current.animationName);
+			Assert.Equal("animation", UnityEngine.Object.FindObjectOfType<SpineAnimationTest>().ani.AnimationState.current.animationName);
 			var info = Data.GetPlayerInfoData();
 			Assert.Equal(2, info.GetLevel());
 			Assert.Equal(coins + 100 + TDPlayerLevelTable.GetData(1).rewardValue, info.GetCoinNum());

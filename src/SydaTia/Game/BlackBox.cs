@@ -22,10 +22,10 @@ namespace SydaTia.Game
 
         static ResLoader m_FruitIconLoader;
         static ResLoader m_TreeIconLoader;
-        static ResLoader m_ToolsIconLader;
+        static ResLoader m_ToolsIconLoader;
         static ResLoader m_WheelLoader = null;
 
-        public static Sprite GetFruitIconSpritByTypt(TreeType tt)
+        public static Sprite GetFruitIconSpriteByType(TreeType tt)
         {
             if (m_FruitIconDic.ContainsKey(tt))
             {
@@ -70,15 +70,15 @@ namespace SydaTia.Game
             {
                 return m_ToolsIconDic[tt];
             }
-            if (m_ToolsIconLader == null)
+            if (m_ToolsIconLoader == null)
             {
-                m_ToolsIconLader = ResLoader.Allocate("ToolIcon", null);
+                m_ToolsIconLoader = ResLoader.Allocate("ToolIcon", null);
             }
             // The sprite name depends on the enum member name, so renaming a ToolsType changes
             // which sprite is found.
             string str = "Panel_" + tt.ToString();
 
-            Sprite sp = TSingleton<UIMgrExtend>.S.FindSprite(m_ToolsIconLader, "AllPanelSpritesData", str);
+            Sprite sp = TSingleton<UIMgrExtend>.S.FindSprite(m_ToolsIconLoader, "AllPanelSpritesData", str);
             m_ToolsIconDic.Add(tt, sp);
             return sp;
         }

@@ -83,7 +83,7 @@ namespace SydaTia.Game
 		/// </summary>
 		public const int DEFAULT_LEVEL_VALUE = 1;
 
-		public const int TASK_MAX_LIMIT_COINT_COUNT = 600;
+		public const int TASK_MAX_LIMIT_COIN_COUNT = 600;
 
 		public const int Max_Experience_For_EveryDay = 3000;
 

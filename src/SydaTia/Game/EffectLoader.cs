@@ -41,7 +41,7 @@ namespace SydaTia.Game
                 m_LoadHandler = obj;
                 // The pool is created before the callback, so spawning from the callback can
                 // allocate from it.
-                TSingleton<EffectLoader>.S.InitCustomerPool(m_PrefabName, obj.Result);
+                TSingleton<EffectLoader>.S.InitPrefabPool(m_PrefabName, obj.Result);
                 if (m_Callback != null)
                     m_Callback(m_PrefabName, m_LoadHandler.Result);
             }
@@ -60,11 +60,11 @@ namespace SydaTia.Game
             {
                 // Preload completes only after every listed effect calls back; AssetPreloaderMgr
                 // is then told.
-                LoadEffect(m_PreloadEffectList[i], OnLoadeDone);
+                LoadEffect(m_PreloadEffectList[i], OnLoadDone);
             }
         }
 
-        void OnLoadeDone(string prefabName, GameObject go)
+        void OnLoadDone(string prefabName, GameObject go)
         {
             // Counts callbacks; calling StartPreload twice adds a duplicate name that LoadEffect
             // skips, so that extra count never arrives.
@@ -78,7 +78,7 @@ namespace SydaTia.Game
 
         public void LoadEffect(string prefabName, System.Action<string, GameObject> callback)
         {
-            EffectLoaderItem item = GetLoaderItemByPrefanName(prefabName);
+            EffectLoaderItem item = GetLoaderItemByPrefabName(prefabName);
             // A second request for the same prefab is dropped along with its callback; the
             // callback is never invoked for it.
             if (item == null)
@@ -89,7 +89,7 @@ namespace SydaTia.Game
             }
         }
 
-        public EffectLoaderItem GetLoaderItemByPrefanName(string prefabName)
+        public EffectLoaderItem GetLoaderItemByPrefabName(string prefabName)
         {
             for (int i = 0; i < m_EffectLoaderList.Count; i++)
             {
@@ -101,7 +101,7 @@ namespace SydaTia.Game
             return null;
         }
 
-        public void InitCustomerPool(string prefabName, GameObject prefab)
+        public void InitPrefabPool(string prefabName, GameObject prefab)
         {
             // Pool sizes 9 and 5 as passed to GameObjectPoolMgr.AddPool.
             TMonoSingleton<GameObjectPoolMgr>.S.AddPool(prefabName, prefab, 9, 5);

@@ -38,7 +38,7 @@ namespace SydaTia.Game
         private void SpawnEffect(string name, Vector3 pos, Transform parent,System.Action<GameObject>callback)
         {
             
-            var result = TSingleton<EffectLoader>.S.GetLoaderItemByPrefanName(name);
+            var result = TSingleton<EffectLoader>.S.GetLoaderItemByPrefabName(name);
             if (result != null)
             {
                 // Result is only valid once loading has finished; a lookup before that finds the

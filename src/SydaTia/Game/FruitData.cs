@@ -79,7 +79,7 @@ namespace SydaTia.Game
             FruitDataItem item = GetDataByType(tt);
             if (item != null)
             {
-                bool isReduceSucess = item.ReduceCount(count);
+                bool isReduceSuccess = item.ReduceCount(count);
                 // Removes the entry when it reaches zero, even if the reduction itself failed
                 // because the count was already zero.
                 if (item.count <= 0)
@@ -88,7 +88,7 @@ namespace SydaTia.Game
                 }
                 TSingleton<EventSystem>.S.Send(EventID.OnFruitChange);
                 SetDataDirty();
-                return isReduceSucess;
+                return isReduceSuccess;
             }
             return false;
         }

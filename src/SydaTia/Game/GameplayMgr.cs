@@ -40,7 +40,7 @@ namespace SydaTia.Game
         
         public void InitGameplay()
         {
-            TSingleton<AdsMgr>.S.ShowSpalshAD("");
+            TSingleton<AdsMgr>.S.ShowSplashAD("");
             m_Mono = GetComponent<MonoBehaviour>();
             StartCoroutine(Init());
             TMonoSingleton<CreditMgr>.S.InitInfo();
@@ -97,12 +97,12 @@ namespace SydaTia.Game
         public List<IGroundView> GetAllGroundList()
         {
             // Returns a new list, so callers cannot change the stored ground list.
-            List<IGroundView> idList = new List<IGroundView>();
+            List<IGroundView> groundList = new List<IGroundView>();
             for (int i = 0; i < m_GroundList.Count; i++)
             {
-                idList.Add(m_GroundList[i]);
+                groundList.Add(m_GroundList[i]);
             }
-            return idList;
+            return groundList;
         }
         
         private void CalOfflineReward()
@@ -116,7 +116,7 @@ namespace SydaTia.Game
             
             // The reward is truncated to whole coins, and the panel opens only when at least one
             // coin results.
-            int coinNum = (int)TSingleton<OfflineRewardMgr>.S.OfflineReawrdStargegy.GetReward(time);
+            int coinNum = (int)TSingleton<OfflineRewardMgr>.S.OfflineRewardStrategy.GetReward(time);
             
             if(coinNum >0)
             {

@@ -11,7 +11,7 @@ namespace SydaTia.Game
     public class GroundItem : MonoBehaviour , IGroundView
     {
         private ITreeController m_TreeController;
-        private Transform m_MyTranform;
+        private Transform m_MyTransform;
 
         [SerializeField] private GameObject m_ShovleObj;
       
@@ -42,11 +42,11 @@ namespace SydaTia.Game
 
         public Transform MyTransform()
         {
-            if (m_MyTranform == null )
+            if (m_MyTransform == null )
             {
-                m_MyTranform = transform;
+                m_MyTransform = transform;
             }
-            return m_MyTranform;
+            return m_MyTransform;
         }
 
         public ITreeController GetTreeController()
@@ -61,7 +61,7 @@ namespace SydaTia.Game
             return name;
         }
 
-       public void ShovleGroud() {
+       public void ShovelGround() {
             StartCoroutine(Wait());         
         }
         /// <summary>

@@ -66,18 +66,18 @@ namespace SydaTia.Game
         private void InitSpawnTree()
         {
             //1.获取本地数据
-            List<TreeData.TreeItemData> treeNameAndTypeDic = TSingleton<GameDataMgr>.S.GetGameData().treeData.treeItemDataList;
+            List<TreeData.TreeItemData> treeItemDataList = TSingleton<GameDataMgr>.S.GetGameData().treeData.treeItemDataList;
             //2.开始生成树
-            for (int i = 0; i < treeNameAndTypeDic.Count; i++)
+            for (int i = 0; i < treeItemDataList.Count; i++)
             {
                 // A saved tree whose ground name no longer exists is skipped and stays in the
                 // save.
-                IGroundView targetGround = FindGroundByName(treeNameAndTypeDic[i].groundName);
+                IGroundView targetGround = FindGroundByName(treeItemDataList[i].groundName);
                 if (targetGround != null)
                 {
-                    TreeType tt = treeNameAndTypeDic[i].treeType;
-                    TreeState treeState = treeNameAndTypeDic[i].treeState;
-                    int remainTime = treeNameAndTypeDic[i].remainTime;
+                    TreeType tt = treeItemDataList[i].treeType;
+                    TreeState treeState = treeItemDataList[i].treeState;
+                    int remainTime = treeItemDataList[i].remainTime;
                     TSingleton<TreeMgr>.S.StartSpawnTree(tt, targetGround, remainTime, treeState);
                     Debug.Log("剩余时间："+ remainTime);
                 }

@@ -15,7 +15,7 @@ namespace SydaTia.Game
 
         //UI坐标转换偏移值
         private Vector3 m_UIChangeOffset = Vector3.zero;
-        private string m_MerhodName = "";
+        private string m_MethodName = "";
 
         /// <summary>
         /// pv[0] is the node finder; an optional pv[1] is the click count as a string, where 0
@@ -85,7 +85,7 @@ namespace SydaTia.Game
             }
             if (m_NeedShowWorldGuidePanel)
             {
-                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.WorldGuideClickPanel, m_MerhodName);
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.WorldGuideClickPanel, m_MethodName);
             }
             RectTransform node = m_Finder.FindNode(false) as RectTransform;
             if (node == null)

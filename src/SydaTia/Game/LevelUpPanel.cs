@@ -28,9 +28,9 @@ namespace SydaTia.Game
 		AdMixViewView m_AdView;
 
 		/// <summary>
-		/// Filled from the open arguments and passed to MissionSubmitMultple after a successful ad.
+		/// Filled from the open arguments and passed to MissionSubmitMultiple after a successful ad.
 		/// </summary>
-		string m_messionID = "";
+		string m_missionID = "";
 		string m_taskID = "";
 
 
@@ -55,7 +55,7 @@ namespace SydaTia.Game
 
 			// Uses the IDs from the last OnPanelOpen; if the panel opened with null args they stay
 			// as they were.
-			TSingleton<CreditServerMgr>.S.MissionSubmitMultple(m_messionID, m_taskID);
+			TSingleton<CreditServerMgr>.S.MissionSubmitMultiple(m_missionID, m_taskID);
 			CloseSelfPanel();
 			m_AdView.HideAd();
 		}
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 				return;
 			}
 			// Callers must pass at least two arguments, the mission ID followed by the task ID.
-			m_messionID = args[0].ToString();
+			m_missionID = args[0].ToString();
 			m_taskID = args[1].ToString();
 
 			OpenDependPanel<EngineUI>(EngineUI.MaskPanel);

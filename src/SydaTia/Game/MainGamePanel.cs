@@ -270,12 +270,12 @@ namespace SydaTia.Game
 			{
 				if (!PlayerPrefs.HasKey("FirstGuide"))
 				{
-					ToolsData _tooldatea = TSingleton<GameDataMgr>.S.GetToolsData();
-					if (_tooldatea.GetToolCountByType(ToolsData.ToolsType.Fertilizer) <= 0)
+					ToolsData _toolsData = TSingleton<GameDataMgr>.S.GetToolsData();
+					if (_toolsData.GetToolCountByType(ToolsData.ToolsType.Fertilizer) <= 0)
 					{
 						m_GuidePanels[0].StartGuide("Guide_Click_Add_Tool_Str", m_FertilizerBtn, GuideType.FirstGuide);
 					}
-					else if (_tooldatea.GetToolCountByType(ToolsData.ToolsType.Kettle) <= 0)
+					else if (_toolsData.GetToolCountByType(ToolsData.ToolsType.Kettle) <= 0)
 					{
 						m_GuidePanels[1].StartGuide("Guide_Click_Add_Tool_Str", m_KettleBtn, GuideType.FirstGuide);
 					}

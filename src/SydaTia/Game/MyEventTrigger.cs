@@ -47,17 +47,17 @@ namespace SydaTia.Game
         {
             Debug.Log("引导开始");
             this.m_Listener = l;
-            TSingleton<EventSystem>.S.Register(EventID.GuideEventTrigger,OnEventListerner) ;
+            TSingleton<EventSystem>.S.Register(EventID.GuideEventTrigger,OnEventListener) ;
         }
 
         public void Stop()
         {
             this.m_Listener = null;
             CanGuide = false;
-            TSingleton<EventSystem>.S.UnRegister(EventID.GuideEventTrigger,OnEventListerner);
+            TSingleton<EventSystem>.S.UnRegister(EventID.GuideEventTrigger,OnEventListener);
         }
 
-        private void OnEventListerner(int key, params object[] args)
+        private void OnEventListener(int key, params object[] args)
         {
             //触发引导的时间有参数
             if (args.Length != 0)

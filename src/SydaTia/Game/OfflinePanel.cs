@@ -90,11 +90,11 @@ namespace SydaTia.Game
 	        // Each draw picks uniformly over the enum names, so the enum values must run 0..n-1.
 	        // For example, 5 draws over three types might give {Kettle:2, Potion:3}. A count of 0
 	        // gives an empty dictionary.
-	        int toolsTypCount = System.Enum.GetNames(typeof(ToolsData.ToolsType)).Length;
+	        int toolsTypeCount = System.Enum.GetNames(typeof(ToolsData.ToolsType)).Length;
 	        Dictionary<ToolsData.ToolsType, int> dic = new Dictionary<ToolsData.ToolsType, int>();
 	        for (int i = 0; i < count; i ++)
 	        {
-		        ToolsData.ToolsType type = (ToolsData.ToolsType) Random.Range(0, toolsTypCount);
+		        ToolsData.ToolsType type = (ToolsData.ToolsType) Random.Range(0, toolsTypeCount);
 		        if (dic.ContainsKey(type))
 		        {
 			        dic[type]++;

@@ -8,9 +8,9 @@ namespace SydaTia.Game
 	/// </summary>
 	public class OfflineRewardMgr : TSingleton<OfflineRewardMgr>
 	{
-		public OfflineRewardStrategy OfflineReawrdStargegy { get; } = new OfflineRewardStrategy();
+		public Strategy OfflineRewardStrategy { get; } = new Strategy();
 
-		public class OfflineRewardStrategy
+		public class Strategy
 		{
 			/// <summary>
 			/// Each full OFFLINE_MIN_TIME seconds away, up to OFFLINE_MAX_TIME minutes, gives

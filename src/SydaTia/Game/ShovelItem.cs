@@ -25,7 +25,7 @@ namespace SydaTia.Game
 						// IsCanPlant false means the plot holds a tree.
 						if (!view.IsCanPlant())
 						{
-							view.ShovleGroud();
+							view.ShovelGround();
 							TSingleton<TreeMgr>.S.RecycleTree(view.GetTreeController());
 							Debug.Log("有种树，清除");
 						}

@@ -18,7 +18,7 @@ namespace SydaTia.Game
 		[SerializeField] private GameObject m_FinishedObj;
 		[SerializeField] private Image m_HeadImg;
 
-		bool isComplte = false;
+		bool isComplete = false;
 
 		public int m_TaskID = -1;
 		ResLoader m_loader;
@@ -72,9 +72,9 @@ namespace SydaTia.Game
 
 		void OnFruitChangeMethod(int key, params object[] param)
 		{
-			isComplte = IsCompleteTask();
+			isComplete = IsCompleteTask();
 			
-			if (isComplte)
+			if (isComplete)
 			{
 				m_taskBg.gameObject.SetActive(false);
 				m_FinishedObj.SetActive(true);

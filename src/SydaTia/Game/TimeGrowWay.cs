@@ -13,12 +13,12 @@ namespace SydaTia.Game
 
         private float m_GrowedTime;
 
-        private float m_SickRecoveerTimer;
+        private float m_SickRecoverTimer;
         private float m_SickRecoverTime = 5f;
         
         private bool isCanSick = true;
         public bool isCanHarvest;
-        private bool m_IsAlwayNotSick;
+        private bool m_IsAlwaysNotSick;
         protected ITreeController m_TreeController;
 
         public int GetGrowTime()
@@ -32,7 +32,7 @@ namespace SydaTia.Game
             isCanHarvest = false;
             isCanSick = true;
             isCanGrow = true;
-            m_IsAlwayNotSick = false;
+            m_IsAlwaysNotSick = false;
             
             // Resumes the saved growth time for this ground, so a reloaded tree continues where it
             // was.
@@ -80,16 +80,16 @@ namespace SydaTia.Game
             }
 
             //若树并非始终不生病
-            if (!m_IsAlwayNotSick)
+            if (!m_IsAlwaysNotSick)
             {
                 //树没有生病则会恢复生病系数
                 if (!isCanSick)
                 {
-                    m_SickRecoveerTimer += Time.deltaTime;
-                    if (m_SickRecoveerTimer >= m_SickRecoverTime)
+                    m_SickRecoverTimer += Time.deltaTime;
+                    if (m_SickRecoverTimer >= m_SickRecoverTime)
                     {
                         isCanSick = true;
-                        m_SickRecoveerTimer = 0;
+                        m_SickRecoverTimer = 0;
                     }
                 }
             }
@@ -114,9 +114,9 @@ namespace SydaTia.Game
         }
 
         //当某效果使得树不生病时，禁止生病系数恢复
-        public void IsAlwayNotSick(bool isSick)
+        public void SetAlwaysNotSick(bool isAlwaysNotSick)
         {
-            m_IsAlwayNotSick = isSick;
+            m_IsAlwaysNotSick = isAlwaysNotSick;
         }
     }
 }

@@ -41,9 +41,9 @@ namespace SydaTia.Game
         /// <summary>
         /// Ignored when no tree is saved for the ground.
         /// </summary>
-        public void UpdateRemainTimeByName(string groudName, int remainTime)
+        public void UpdateRemainTimeByName(string groundName, int remainTime)
         {
-            var data = GetDataByGroundName(groudName);
+            var data = GetDataByGroundName(groundName);
             if (data != null)
             {
                 data.remainTime = remainTime;
@@ -96,9 +96,9 @@ namespace SydaTia.Game
             SetDataDirty();
         }
 
-        public void RemoveTreeData(string groudName)
+        public void RemoveTreeData(string groundName)
         {
-            var data = GetDataByGroundName(groudName);
+            var data = GetDataByGroundName(groundName);
             if (data != null)
             {
                 treeItemDataList.Remove(data);

@@ -41,7 +41,7 @@ namespace SydaTia.Game
 		Transform MyTransform();
 		ITreeController GetTreeController();
 		string GetGroundName();
-		void ShovleGroud();
+		void ShovelGround();
 	}
 
 	// How a tree grows and when it may fall sick.
@@ -52,7 +52,7 @@ namespace SydaTia.Game
 		void SetGrowTime(int growTime);
 		bool IsCanHarvest();
 		bool IsCanSick();
-		void IsAlwayNotSick(bool isSick);
+		void SetAlwaysNotSick(bool isAlwaysNotSick);
 		void PauseGrow();
 		void ResumeGrow();
 		void Update();

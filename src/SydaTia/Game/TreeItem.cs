@@ -109,7 +109,7 @@ namespace SydaTia.Game
             {
                 m_NegativeBtn.gameObject.SetActive(false);
                 m_HarvestBtn.gameObject.SetActive(true);
-                m_FuritImg.sprite = BlackBox.GetFruitIconSpritByTypt(GetTreeController().GetTreeType());
+                m_FuritImg.sprite = BlackBox.GetFruitIconSpriteByType(GetTreeController().GetTreeType());
             }
             else
             {
@@ -186,17 +186,17 @@ namespace SydaTia.Game
 		        if (treeState == (int)TreeState.LackWater)
 		        {
 			        m_ShuiHu.SetActive(true);
-			        base.StartCoroutine(HiddleToolsObj(m_ShuiHu));
+			        base.StartCoroutine(HideToolsObj(m_ShuiHu));
 		        }
 		        else if (treeState == (int) TreeState.LackFertilizer)
 		        {
 			        m_Fertilizer.SetActive(true);
-			        base.StartCoroutine(HiddleToolsObj(m_Fertilizer));
+			        base.StartCoroutine(HideToolsObj(m_Fertilizer));
 		        }
 		        else if (treeState == (int) TreeState.Pests)
 		        {
 			        m_ShaChongJi.SetActive(true);
-			        base.StartCoroutine(HiddleToolsObj(m_ShaChongJi));
+			        base.StartCoroutine(HideToolsObj(m_ShaChongJi));
 		        }
 		        // Random.Range with ints excludes the upper bound, so experience is 1, 2 or 3.
 		        var exAmount = UnityEngine.Random.Range(1, 4);
@@ -213,7 +213,7 @@ namespace SydaTia.Game
         /// <summary>
         /// Hides the tool animation object one second after it was shown.
         /// </summary>
-        private IEnumerator HiddleToolsObj(GameObject obj)
+        private IEnumerator HideToolsObj(GameObject obj)
         {
 	        yield return new WaitForSeconds(1.0f);
 	        obj.SetActive(false);

@@ -14,16 +14,16 @@ namespace SydaTia.Game
     public class TreeLoader : TSingleton<TreeLoader>, IAssetPreloader
     {
         private int m_preloadCount = 0;
-        private List<TreeLoaderItem> m_CustomerLoaderList = new List<TreeLoaderItem>();
-        private List<string> m_PreloadSoldierPrefabList = new List<string>();
+        private List<TreeLoaderItem> m_TreeLoaderList = new List<TreeLoaderItem>();
+        private List<string> m_PreloadTreePrefabList = new List<string>();
         public void StartPreload()
         {
             // StartPreload adds to the list on each call, so calling it twice would list the name
             // twice and change the done count.
-            m_PreloadSoldierPrefabList.Add("TreeItem");
-            for (int i = 0; i < m_PreloadSoldierPrefabList.Count; i++)
+            m_PreloadTreePrefabList.Add("TreeItem");
+            for (int i = 0; i < m_PreloadTreePrefabList.Count; i++)
             {
-                LoadTree(m_PreloadSoldierPrefabList[i], OnLoadDone);
+                LoadTree(m_PreloadTreePrefabList[i], OnLoadDone);
             }
         }
 
@@ -32,7 +32,7 @@ namespace SydaTia.Game
             m_preloadCount++;
             // Counts finished loads against the list length; the preloader is told once every
             // listed prefab has arrived.
-            if (m_preloadCount >= m_PreloadSoldierPrefabList.Count)
+            if (m_preloadCount >= m_PreloadTreePrefabList.Count)
             {
                 Debug.Log("预加载完成");
                 AssetPreloaderMgr.S.OnLoadDone();
@@ -42,12 +42,12 @@ namespace SydaTia.Game
         {
             // One loader item per prefab name; a second request for a loaded or loading name is
             // ignored and its callback never runs.
-            var loaderItem = GetLoaderItemByPrefanName(prefabName);
+            var loaderItem = GetLoaderItemByPrefabName(prefabName);
             if (loaderItem == null)
             {
                 loaderItem = new TreeLoaderItem(prefabName, callback);
                 loaderItem.StartLoad();
-                m_CustomerLoaderList.Add(loaderItem);
+                m_TreeLoaderList.Add(loaderItem);
             }
         }
         
@@ -77,26 +77,26 @@ namespace SydaTia.Game
             private void OnLoadDone(AsyncOperationHandle<GameObject> obj)
             {
                 m_LoadHandler = obj;
-                TreeLoader.S.InitCustomerPool(m_PrefabName, obj.Result);
+                TreeLoader.S.InitPrefabPool(m_PrefabName, obj.Result);
                 if (m_Callback != null)
                 {
                     m_Callback.Invoke(m_PrefabName, m_LoadHandler.Result);
                 }
             }
         }
-        public TreeLoaderItem GetLoaderItemByPrefanName(string prefabName)
+        public TreeLoaderItem GetLoaderItemByPrefabName(string prefabName)
         {
-            for (int i = 0;i < m_CustomerLoaderList.Count;i++)
+            for (int i = 0;i < m_TreeLoaderList.Count;i++)
             {
-                if (m_CustomerLoaderList[i].m_PrefabName.Equals(prefabName))
+                if (m_TreeLoaderList[i].m_PrefabName.Equals(prefabName))
                 {
-                    return m_CustomerLoaderList[i];
+                    return m_TreeLoaderList[i];
                 }
             }
             return null;
         }
 
-        public void InitCustomerPool(string prefabName,GameObject prefab)
+        public void InitPrefabPool(string prefabName,GameObject prefab)
         {
             // Pool for this prefab name with sizes 9 and 5.
             GameObjectPoolMgr.S.AddPool(prefabName, prefab, 9, 5);

@@ -33,7 +33,7 @@ namespace SydaTia.Game
         public ITreeController StartSpawnTree(TreeType treeType, IGroundView ground, int remainTime = 0, TreeState treeState = TreeState.Normal)
         {
             var prefabName = GetTreePrefabNameByTreeType(treeType);
-            var loaderItem = TreeLoader.S.GetLoaderItemByPrefanName(prefabName);
+            var loaderItem = TreeLoader.S.GetLoaderItemByPrefabName(prefabName);
             if (loaderItem != null && loaderItem.m_LoadHandler.IsValid())
             {
                 var prefab = loaderItem.m_LoadHandler.Result;
@@ -175,11 +175,11 @@ namespace SydaTia.Game
                     // water and is marked to never fall sick again, skipping the random pick.
                     if (!GuideMgr.S.IsGuideFinish(2))
                     {
-                        var ITrcro = GroundMgr.S.GetFirstGroundTree();
-                        if (ITrcro != null)
+                        var firstTree = GroundMgr.S.GetFirstGroundTree();
+                        if (firstTree != null)
                         {
-                            ITrcro.SetTreeState(TreeState.LackWater);
-                            ITrcro.GetGrowWay().IsAlwayNotSick(true);
+                            firstTree.SetTreeState(TreeState.LackWater);
+                            firstTree.GetGrowWay().SetAlwaysNotSick(true);
                             return;
                         }
                     }

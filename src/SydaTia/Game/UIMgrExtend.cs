@@ -124,8 +124,8 @@ namespace SydaTia.Game
         }
 
 
-        public void OpenGuideTipsPanel(string[] m_Textstring, Action m_CallBack, Vector3 m_Position ) {
-            UIMgr.S.OpenTopPanel<UIID>(UIID.MyGuideTipsPanel, null, m_Textstring, m_CallBack, m_Position);
+        public void OpenGuideTipsPanel(string[] textStrings, Action callBack, Vector3 position ) {
+            UIMgr.S.OpenTopPanel<UIID>(UIID.MyGuideTipsPanel, null, textStrings, callBack, position);
         }
 
         public bool m_IsShowFloatMessage = true;

@@ -40,7 +40,7 @@ namespace SydaTia.Game
 			if (args != null && args.Length > 0)
 			{
 				var tt = (TreeType)int.Parse(args[0].ToString());
-				m_FruitIcon.sprite = BlackBox.GetFruitIconSpritByTypt(tt);
+				m_FruitIcon.sprite = BlackBox.GetFruitIconSpriteByType(tt);
 				var lv = GameDataMgr.S.GetPlayerInfoData().GetLevel();
 				var fruitName = TDFruitTreeListTable.GetData((int) tt).fruitName;
 				m_PromptText.text = string.Format(TDLanguageTable.Get("UI_Unlock_Seed_Str"), lv, fruitName);

@@ -16,7 +16,7 @@ namespace SydaTia.Game
         /// </summary>
         public void SetInfo(TreeType tt,int count) {
             
-            m_IconImg.sprite = BlackBox.GetFruitIconSpritByTypt(tt);
+            m_IconImg.sprite = BlackBox.GetFruitIconSpriteByType(tt);
             m_IconImg.gameObject.SetActive(true);
             m_CountText.text = count.ToString();
             m_CountText.gameObject.SetActive(true);

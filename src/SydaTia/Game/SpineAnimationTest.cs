@@ -6,7 +6,7 @@ namespace SydaTia.Game
 	/// <summary>
 	/// Pressing O plays "animation" once on track 0, without looping.
 	/// </summary>
-	public class testss : MonoBehaviour
+	public class SpineAnimationTest : MonoBehaviour
     {
 			public SkeletonGraphic ani;
 
