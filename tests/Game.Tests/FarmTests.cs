@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Farm jobs (plant, grow, cure, harvest, shovel, warehouse, orders, level up, tools, double
+	/// Farm play (plant, grow, cure, harvest, shovel, warehouse, orders, level up, tools, double
 	/// yield) driven through the main panel, then the rules they rest on.
 	/// </summary>
 	public class FarmTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Guide jobs (first guide, sick tree and order guides, main panel hints), then the trigger rules.
+	/// The guides (first guide, sick tree and order guides, main panel hints), then the trigger rules.
 	/// </summary>
 	public class GuideTests
 	{
