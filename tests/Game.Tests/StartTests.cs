@@ -193,7 +193,7 @@ namespace Game.Tests
 			PlayerLoop.Quit();
 			File.WriteAllText(SaveFile, "{not json");
 			Harness.Restart();
-			Assert.Equal(1, Data.GetPlayerInfoData().GetLevel());
+			Assert.Equal(Define.DEFAULT_LEVEL_VALUE, Data.GetPlayerInfoData().GetLevel());
 			Assert.Equal(10, Data.GetToolsData().GetToolCountByType(ToolsData.ToolsType.Potion));
 		}
 

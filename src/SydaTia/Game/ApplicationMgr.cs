@@ -26,8 +26,7 @@ namespace SydaTia.Game
 
 		protected override void InitAppEnvironment()
 		{
-			// A value of -1 keeps the screen from dimming during play.
-			Screen.sleepTimeout = -1; // 游戏时屏幕常亮
+			Screen.sleepTimeout = SleepTimeout.NeverSleep; // 游戏时屏幕常亮
 		}
 
 		protected override void StartGame()

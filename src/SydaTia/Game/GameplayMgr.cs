@@ -108,8 +108,8 @@ namespace SydaTia.Game
         private void CalOfflineReward()
         {
             double time = TSingleton<GameDataMgr>.S.GetGameData().GetTotalOfflineTime();
-            // Absences under 1800 seconds (30 minutes) give nothing.
-            if (time < 1800)
+            // Absences under OFFLINE_MIN_TIME seconds (30 minutes) give nothing.
+            if (time < Define.OFFLINE_MIN_TIME)
             {
                 return;
             }

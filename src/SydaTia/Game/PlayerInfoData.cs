@@ -62,7 +62,7 @@ namespace SydaTia.Game
 		{
 			m_CoinNum = 0;
 			coinNumStr = m_CoinNum.ToString();
-			level = 1;
+			level = Define.DEFAULT_LEVEL_VALUE;
 			m_Experience = 0;
 			m_ExperienceStr = m_Experience.ToString();
 			m_TodayGetCoinFromTask = 0;
@@ -106,7 +106,7 @@ namespace SydaTia.Game
 		{
 			// The daily cap is only checked before adding. At 2900, adding 500 still lands on
 			// 3400, and further gains are dropped until the daily reset.
-			if (m_TodayGetExperience >= 3000)
+			if (m_TodayGetExperience >= Define.Max_Experience_For_EveryDay)
 			{
 				return;
 			}
@@ -200,7 +200,7 @@ namespace SydaTia.Game
 		{
 			m_CoinNum = 0;
 			coinNumStr = m_CoinNum.ToString();
-			level = 1;
+			level = Define.DEFAULT_LEVEL_VALUE;
 			m_Experience = 0;
 			m_ExperienceStr = m_Experience.ToString();
 			TSingleton<EventSystem>.S.Send(EventID.OnAddCoinNum);

@@ -36,7 +36,7 @@ namespace SydaTia.Game
 		void OnGetTaskCoinUpdateMethod(int key, params object[] param)
 		{
 			// At the 600 cap, all shown orders are removed and completions stop adding new ones.
-			if (TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCompleteTaskCoinNum() >= 600)
+			if (TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCompleteTaskCoinNum() >= Define.TASK_MAX_LIMIT_COIN_COUNT)
 			{
 				for (int i = m_Content.childCount - 1; i >= 0; i--)
 				{
@@ -65,7 +65,7 @@ namespace SydaTia.Game
 		public void AddTaskItem()
 		{
 			// No order is created once the cap is reached.
-			if (TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCompleteTaskCoinNum() >= 600)
+			if (TSingleton<GameDataMgr>.S.GetPlayerInfoData().GetCompleteTaskCoinNum() >= Define.TASK_MAX_LIMIT_COIN_COUNT)
 			{
 				return;
 			}

@@ -24,7 +24,7 @@ namespace SydaTia.Game
         List<ITreeController> m_NormalTreeList = new List<ITreeController>();
         private TreeSpawnFactory m_TreeSpawnFactory = new TreeSpawnFactory();
         private float m_SickTimer = 0.0f;
-        private float m_SickTime = 3.0f;
+        private float m_SickTime = Define.Max_Sick_Time;
         private int m_MaxSickCount = 20;
         /// <summary>
         /// Returns null when the prefab has not finished loading, so callers must handle no tree
