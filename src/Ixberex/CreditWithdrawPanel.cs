@@ -85,8 +85,7 @@ namespace Ixberex
             m_TxtWechat.gameObject.SetActive(true);
             m_BtnBind.gameObject.SetActive(false);
             m_Portrait.imageUrl = DataClassHandler<CreditLocalData>.data.headImgurl;
-            var str = DataClassHandler<CreditLocalData>.data.nickname;
-            m_TxtWechat.text = str;
+            m_TxtWechat.text = DataClassHandler<CreditLocalData>.data.nickname;
         }
         private void UpdateUI(int key,params object[] param) 
         {

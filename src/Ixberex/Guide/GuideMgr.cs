@@ -113,7 +113,7 @@ namespace Ixberex
 			for (int i = 0; i < param.Length; i++)
 			{
 				string cell = cells[from + i];
-				param[i] = cell.StartsWith("UINode:") ? new UINodeFinder(cell.Substring(7)) : (object)cell;
+				param[i] = cell.StartsWith("UINode:") ? new UINodeFinder(cell.Substring(7)) : cell;
 			}
 			return param;
 		}

@@ -9,9 +9,7 @@ namespace SydaTia.Game
     {
         public ITreeController CreateTree(TreeType treeType, TreeItem treeItem, IGroundView ground, int remainTime = 0)
         {
-            IGrowWay grow = CreateGrowWay();
-            ITreeController tree = new TreeController(treeType, grow, treeItem, ground);
-            return tree;
+            return new TreeController(treeType, CreateGrowWay(), treeItem, ground);
         }
 
         public IGrowWay CreateGrowWay()

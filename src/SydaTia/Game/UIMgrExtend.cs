@@ -80,8 +80,7 @@ namespace SydaTia.Game
         public Sprite FindSprite(ResLoader loader,string assetName, string spriteName)
         {
             //直接用iconname 加载，图集名和图片名一样
-            Sprite sprite = null;
-            sprite = loader.LoadSync(spriteName) as Sprite;
+            Sprite sprite = loader.LoadSync(spriteName) as Sprite;
             if (sprite == null)
             {
                 //如果找不到，就加载图集名，并把图片都加到m_SprHandler
